@@ -1,0 +1,34 @@
+using Android.Content;
+using Android.Gms.Ads;
+
+namespace SantaRaiser.Droid
+{
+    public static class AdWrapper
+    {
+        /// <summary>
+        /// Only builds the view with its size and unit ID; nothing is requested until CustomBuild
+        /// is called on it.
+        /// </summary>
+        public static AdView ConstructStandardBanner(Context con, AdSize adsize, string UnitID)
+        {
+            var ad = new AdView(con);
+            ad.AdSize = adsize;
+            ad.AdUnitId = UnitID;
+            return ad;
+        }
+
+        /// <summary>
+        /// Loads a default request into the view and returns the same view so the call can be
+        /// chained after construction.
+        /// </summary>
+        public static AdView CustomBuild(this AdView ad)
+        {
+            var Builder = new AdRequest.Builder();
+            var adRequest = Builder.Build();
+
+            ad.LoadAd(adRequest);
+
+            return ad;
+        }
+    }
+}
