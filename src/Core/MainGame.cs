@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -455,8 +454,8 @@ namespace SantaRaiser.Core
 
             if (State == GameState.Score)
             {
-                spriteBatch.Draw(gameOverTexture, gameOverPosition, null, null, null, 0f, new Vector2(2), Color.White, SpriteEffects.None, 0f);
-                spriteBatch.Draw(scoreBoardTexture, null, scoreBoardRect, null, null, 0f, Vector2.One, Color.White, SpriteEffects.None, 0f);
+                spriteBatch.Draw(gameOverTexture, gameOverPosition, null, Color.White, 0f, Vector2.Zero, new Vector2(2), SpriteEffects.None, 0f);
+                spriteBatch.Draw(scoreBoardTexture, scoreBoardRect, null, Color.White, 0f, Vector2.Zero, SpriteEffects.None, 0f);
 
                 int scoreStart = scoreBoardRect.Top + scoreBoardPadding;
 

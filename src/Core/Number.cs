@@ -55,10 +55,10 @@ namespace SantaRaiser.Core {
                 drawRect.Height = i.Height *scale;
                 spriteBatch.Draw(
             i,
-            position: null,
+            sourceRectangle: null,
             destinationRectangle: drawRect,
             rotation: 0,
-            scale: new Vector2(scale),
+            origin: Vector2.Zero,
             color:  Microsoft.Xna.Framework.Color.Red,
             effects: SpriteEffects.None,
             layerDepth: 0);

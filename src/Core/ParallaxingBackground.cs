@@ -81,7 +81,7 @@ namespace SantaRaiser.Core
             {
                 // Drawn with the same scale used to space the tiles, so neighbouring tiles meet
                 // edge to edge.
-                spriteBatch.Draw(texture, positions[i], null, null, null, 0f, scale);
+                spriteBatch.Draw(texture, positions[i], null, Color.White, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
             }
         }
     }

@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Builds every project and runs the tests. The engine's tests need a display (Xvfb when there is
+# none) and a sound device (OpenAL Soft's null output).
+set -euo pipefail
+cd "$(dirname "$0")"
+export ALSOFT_DRIVERS=null
+if [ -z "${DISPLAY:-}" ]; then
+  Xvfb :97 -screen 0 720x1280x24 -nolisten tcp >/dev/null 2>&1 &
+  trap "kill $!" EXIT
+  export DISPLAY=:97
+  sleep 1
+fi
+dotnet test SantaRaiser.slnx
