@@ -12,4 +12,5 @@ if [ -z "${DISPLAY:-}" ]; then
   export DISPLAY=:97
   sleep 1
 fi
-dotnet test SantaRaiser.slnx
+dotnet build SantaRaiser.slnx
+dotnet test SantaRaiser.slnx --no-build
