@@ -13,7 +13,7 @@ namespace SantaRaiser.Core
     /// </summary>
     public class HighscoreService
     {
-        private static string endpoint = "http://www.highscores.example";
+        private static string endpoint = Environment.GetEnvironmentVariable("HIGHSCORES_ENDPOINT") ?? "http://www.highscores.example";
 
         static ScoreEntry current;
 
@@ -101,7 +101,18 @@ namespace SantaRaiser.Core
 
         public static List<ScoreEntry> GetHighScores()
         {
-            return new List<ScoreEntry>();
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                try
+                {
+                    string json = client.GetStringAsync(new Uri(new Uri(endpoint), "/api/scores")).Result;
+                    return JsonConvert.DeserializeObject<List<ScoreEntry>>(json);
+                }
+                catch (Exception)
+                {
+                    return new List<ScoreEntry>();
+                }
+            }
         }
     }
 
