@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Threading;
 using SantaRaiser.Core;
@@ -33,6 +35,19 @@ namespace SantaRaiser.Tests
             HighscoreService.Init();
             Assert.Equal(higher.score, HighscoreService.Current.score);
             Assert.Equal(best.nickname, HighscoreService.Current.nickname);
+        }
+
+        [Fact]
+        public void AnUnreadableSavedScoreStartsFromNothing()
+        {
+            var store = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
+            using (var writer = new StreamWriter(store.CreateFile("data")))
+                writer.Write("{ not json");
+
+            Assert.Null(LocalStorage.GetLocalScore());
+            HighscoreService.Init();
+            Assert.Equal(0, HighscoreService.Current.score);
+            Assert.Equal("empty", HighscoreService.Current.nickname);
         }
     }
 }

@@ -47,6 +47,25 @@ namespace SantaRaiser.Tests
         }
 
         [Fact]
+        public void TheTeamTiltsUpWhileClimbingDownWhileFallingAndDownAtOnceWhenInactive()
+        {
+            var player = NewPlayer();
+            for (int i = 0; i < 40; i++)
+                player.Update(Frame, true, MaxHeight, false);
+            Assert.Equal(MathHelper.ToRadians(-30), player.Rotation());
+
+            player.Update(Frame, false, MaxHeight, false);
+            Assert.InRange(player.Rotation(), 0.01f, MathHelper.ToRadians(30) - 0.01f);
+            for (int i = 0; i < 40; i++)
+                player.Update(Frame, false, MaxHeight, false);
+            Assert.Equal(MathHelper.ToRadians(30), player.Rotation());
+
+            var crashed = NewPlayer();
+            crashed.Active = false;
+            Assert.Equal(MathHelper.ToRadians(30), crashed.Rotation());
+        }
+
+        [Fact]
         public void AnInactiveSleighFallsFasterAndIgnoresTheTouch()
         {
             var active = NewPlayer();
