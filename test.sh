@@ -16,4 +16,4 @@ if [ -z "${DISPLAY:-}" ]; then
   export DISPLAY=:97
 fi
 for _ in $(seq 50); do curl -sf "$HIGHSCORES_ENDPOINT/api/scores" >/dev/null && break || sleep 0.2; done
-dotnet test SantaRaiser.slnx --no-build
+dotnet test SantaRaiser.slnx --no-build --logger "console;verbosity=normal"
