@@ -11,6 +11,7 @@ dotnet build SantaRaiser.slnx >/dev/null
 export HIGHSCORES_ENDPOINT=http://127.0.0.1:5099
 dotnet stubs/Leaderboard/bin/Debug/net10.0/Leaderboard.dll --urls "$HIGHSCORES_ENDPOINT" &
 Xvfb "$DISPLAY" -screen 0 720x1280x24 -nolisten tcp >/dev/null 2>&1 &
+sleep 1
 for _ in $(seq 50); do curl -sf "$HIGHSCORES_ENDPOINT/api/scores" >/dev/null && break || sleep 0.2; done
 matchbox-window-manager -use_titlebar no >/dev/null 2>&1 &
 echo "SantaRaiser on display $DISPLAY, leaderboard at $HIGHSCORES_ENDPOINT"

@@ -14,6 +14,7 @@ dotnet stubs/Leaderboard/bin/Debug/net10.0/Leaderboard.dll --urls "$HIGHSCORES_E
 if [ -z "${DISPLAY:-}" ]; then
   Xvfb :97 -screen 0 720x1280x24 -nolisten tcp >/dev/null 2>&1 &
   export DISPLAY=:97
+  sleep 1
 fi
 for _ in $(seq 50); do curl -sf "$HIGHSCORES_ENDPOINT/api/scores" >/dev/null && break || sleep 0.2; done
 dotnet test SantaRaiser.slnx --no-build --logger "console;verbosity=normal"
