@@ -280,7 +280,7 @@ namespace SantaRaiser.Core
             // Walls are added in spawn order, so any that are gone sit at the front of the list.
             if (walls.Count > 0)
             {
-                while (walls[0].IsGone())
+                while (walls.Count > 0 && walls[0].IsGone())
                 {
                     if (walls[0].IsGone())
                     { walls.RemoveAt(0); }
@@ -460,7 +460,7 @@ namespace SantaRaiser.Core
                 int scoreStart = scoreBoardRect.Top + scoreBoardPadding;
 
                 int scoreTextureOffset = (GraphicsDevice.Viewport.TitleSafeArea.Width - (scoreTexture.Width * 2)) / 2;
-                spriteBatch.Draw(scoreTexture, new Vector2(scoreTextureOffset, scoreStart), Color.White);
+                spriteBatch.Draw(scoreTexture, new Vector2(scoreTextureOffset, scoreStart), null, Color.White, 0f, Vector2.Zero, new Vector2(2), SpriteEffects.None, 0f);
                 scoreStart += (scoreTexture.Height*2) + scoreBoardPadding;
 
                 Number.Draw(spriteBatch, score, Number.Alignment.Center, new Rectangle(0, scoreStart, GraphicsDevice.Viewport.TitleSafeArea.Width, 0), scoreScale);

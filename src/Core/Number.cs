@@ -42,7 +42,7 @@ namespace SantaRaiser.Core {
             if (aligment == Alignment.Right)
                 x = rect.Right - w;
             else if (aligment == Alignment.Center)
-                x = rect.Right /2 - w/2;
+                x = rect.Center.X - w/2;
 
             int y = rect.Top;
 

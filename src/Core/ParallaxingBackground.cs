@@ -33,7 +33,7 @@ namespace SantaRaiser.Core
             }
 
             //Calculate the scale if the graphics should expand the screen
-            float localScale = shouldFill ? (screenHeight / (float)(texture.Height - y)) : 1;
+            float localScale = shouldFill ? ((screenHeight - y) / (float)texture.Height) : 1;
             // Every caller shown passes shouldFill false, so the scale stays 1.
             scale = new Vector2(localScale, localScale);
 
@@ -41,7 +41,7 @@ namespace SantaRaiser.Core
 
             //Get the amount of graphics to cover the screenWidth
             //We need one more that we need to run through all the positions at the x'speed axix
-            positions = new Vector2[(int)((screenWidth * localScale) / texture.Width) + 2];
+            positions = new Vector2[(int)(screenWidth / (texture.Width * localScale)) + 2];
 
             for (int i = 0; i < positions.Length; i++)
             {
@@ -64,14 +64,14 @@ namespace SantaRaiser.Core
                     {
                         // The tile moves to the last slot, one tile width past the end of the
                         // others.
-                        positions[i].X = texture.Width * scale.X * (positions.Length - 1);
+                        positions[i].X += texture.Width * scale.X * positions.Length;
                     }
                 }
                 else
                     //Moving the graphics to the right in the screen so update all graphics that are off screen and move them to far left
                     if (positions[i].X >= texture.Width * scale.X * (positions.Length - 1))
                 {
-                    positions[i].X = -texture.Width * scale.X;
+                    positions[i].X -= texture.Width * scale.X * positions.Length;
                 }
             }
         }

@@ -20,7 +20,7 @@ namespace SantaRaiser.Droid
 		, Icon = "@drawable/santa_icon_512"
 		, AlwaysRetainTaskState = true
 		, LaunchMode = LaunchMode.SingleInstance
-		, ConfigurationChanges = (ConfigChanges.Orientation | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden))]
+		, ConfigurationChanges = (ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden))]
 	public class MainActivity : AndroidGameActivity
 	{
 		MainGame g;

@@ -12,7 +12,7 @@ namespace Android.Content.PM
     public enum LaunchMode { Multiple, SingleTop, SingleTask, SingleInstance }
 
     [Flags]
-    public enum ConfigChanges { Keyboard = 0x10, KeyboardHidden = 0x20, Orientation = 0x80 }
+    public enum ConfigChanges { Keyboard = 0x10, KeyboardHidden = 0x20, Orientation = 0x80, ScreenSize = 0x400 }
 }
 
 namespace Android.OS
