@@ -27,7 +27,7 @@ namespace SantaRaiser.Core
 
         public const float PlayerMaxSpeed = 8f;
 
-        public const int MaxWallheight = 920;
+        public const int MaxWallHeight = 920;
 
         public const float GameSpeed = 2.5f;
 

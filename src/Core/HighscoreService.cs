@@ -69,9 +69,9 @@ namespace SantaRaiser.Core
     new KeyValuePair<string, string>("score[securecheck]", token)
 });
 
-                        var responseAsync = client.PostAsync(new Uri(new Uri(endpoint), "/api/scores"), content).Result;
+                        var response = client.PostAsync(new Uri(new Uri(endpoint), "/api/scores"), content).Result;
 
-                        string resStr = responseAsync.Content.ReadAsStringAsync().Result;
+                        string resStr = response.Content.ReadAsStringAsync().Result;
 
                     }
                     catch (Exception ex)

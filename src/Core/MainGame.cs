@@ -67,7 +67,7 @@ namespace SantaRaiser.Core
         Rectangle scoreBoardRect = Rectangle.Empty;
         int scoreBoardPadding;
 
-        Texture2D guide_texture;
+        Texture2D guideTexture;
 
         public static GameState State { get; set; }
 
@@ -168,7 +168,7 @@ namespace SantaRaiser.Core
             bushes.Initialize(Content, "bushes", wallHeight, GraphicsDevice.Viewport.Width, GraphicsDevice.Viewport.Height, -1f, false, true);
             back.Initialize(Content, "buildings", wallHeight, GraphicsDevice.Viewport.Width, GraphicsDevice.Viewport.Height, -0.5f, false, true);
 
-            guide_texture = Content.Load<Texture2D>("guide");
+            guideTexture = Content.Load<Texture2D>("guide");
 
             presents.Initialize(new Texture2D[]
             {
@@ -482,11 +482,11 @@ namespace SantaRaiser.Core
         }
         private void DrawGuide()
         {
-            var screen = GraphicsDevice.Viewport.TitleSafeArea.Width;
-            var scrrenHeight = GraphicsDevice.Viewport.TitleSafeArea.Height;
+            var screenWidth = GraphicsDevice.Viewport.TitleSafeArea.Width;
+            var screenHeight = GraphicsDevice.Viewport.TitleSafeArea.Height;
             // Centred in the title-safe area using integer division.
-            var guidePosition = new Vector2((screen - guide_texture.Width) / 2, (scrrenHeight - guide_texture.Height) / 2);
-            spriteBatch.Draw(guide_texture, guidePosition, Color.White);
+            var guidePosition = new Vector2((screenWidth - guideTexture.Width) / 2, (screenHeight - guideTexture.Height) / 2);
+            spriteBatch.Draw(guideTexture, guidePosition, Color.White);
         }
     }
 }

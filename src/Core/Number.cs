@@ -30,7 +30,7 @@ namespace SantaRaiser.Core {
             Enumerable.Range(0, 10).Select(x => x.ToString()).ToList().ForEach(x => textures.Add(x, content.Load<Texture2D>(x)));
         }
 
-        public static void Draw(SpriteBatch spriteBatch, int number, Alignment aligment, Rectangle rect, int scale = 1) {
+        public static void Draw(SpriteBatch spriteBatch, int number, Alignment alignment, Rectangle rect, int scale = 1) {
             var str = number.ToString().ToCharArray().Select(n => n.ToString());
             var drawList = str.Select(n => textures[n]).ToList();
 
@@ -39,9 +39,9 @@ namespace SantaRaiser.Core {
             int w = drawList.Sum(n => n.Width * scale) + (drawList.Count - 1) * padding * scale;
 
             int x = rect.Left;
-            if (aligment == Alignment.Right)
+            if (alignment == Alignment.Right)
                 x = rect.Right - w;
-            else if (aligment == Alignment.Center)
+            else if (alignment == Alignment.Center)
                 x = rect.Center.X - w/2;
 
             int y = rect.Top;

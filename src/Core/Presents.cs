@@ -45,19 +45,19 @@ namespace SantaRaiser.Core {
         /// on separate frames.
         /// </summary>
         public bool Collides(Rectangle[] rect) {
-            bool collion = false;
+            bool collided = false;
             PresentObject collidedPresent = null;
             foreach (var r in _presents) {
                 Rectangle drawRect = new Rectangle((int)r.Position.X, (int)r.Position.Y, r.Image.Width, r.Image.Height);
                 if (rect.Any(re => re.Intersects(drawRect))) {
                     collidedPresent = r;
-                    collion = true;
+                    collided = true;
                     break;
                 }
             }
-            if (collion && collidedPresent!= null)
+            if (collided && collidedPresent!= null)
                 _presents.Remove(collidedPresent);
-            return collion;
+            return collided;
         }
 
         public void Draw(SpriteBatch spriteBatch) {

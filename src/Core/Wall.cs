@@ -50,13 +50,13 @@ namespace SantaRaiser.Core {
 
         public void Draw(SpriteBatch spriteBatch) {
             Rectangles.ForEach(r => {
-                var drawnRectTop = new Rectangle((int)CurrentX, r.Y,  r.Width,  r.Height);
-                spriteBatch.Draw(MainTexture, drawnRectTop, Color.White);
+                var drawRect = new Rectangle((int)CurrentX, r.Y,  r.Width,  r.Height);
+                spriteBatch.Draw(MainTexture, drawRect, Color.White);
 
                 // Caps are shifted left by xoffset so they overhang the block; the bottom-edge cap
                 // uses TopCapTexture size for both rectangles.
-                var topTextRect  = new Rectangle(drawnRectTop.X - xoffset, drawnRectTop.Y - TopCapTexture.Height, TopCapTexture.Width, TopCapTexture.Height);
-                var botTextRect  = new Rectangle(drawnRectTop.X - xoffset, drawnRectTop.Y + drawnRectTop.Height, TopCapTexture.Width, TopCapTexture.Height);
+                var topTextRect  = new Rectangle(drawRect.X - xoffset, drawRect.Y - TopCapTexture.Height, TopCapTexture.Width, TopCapTexture.Height);
+                var botTextRect  = new Rectangle(drawRect.X - xoffset, drawRect.Y + drawRect.Height, TopCapTexture.Width, TopCapTexture.Height);
                 spriteBatch.Draw(TopCapTexture, botTextRect, Color.White);
                 spriteBatch.Draw(BottomCapTexture, topTextRect, Color.White);
             });
@@ -84,22 +84,22 @@ namespace SantaRaiser.Core {
             while (!go) {
                 int a = GameMechanics.RND.Next(1, 40);
                 if (a > 0 && a < 10 && previousWallType != 0) {
-                    GenerateWallType1(screenWidth, screenHeight);
+                    GenerateTopAndBottomWall(screenWidth, screenHeight);
                     previousWallType = 0;
                     go = true;
                 }
                 else if (a > 10 && a < 20 && previousWallType != 1) {
-                    GenerateWallType2(screenWidth, screenHeight);
+                    GenerateTopWall(screenWidth, screenHeight);
                     previousWallType = 1;
                     go = true;
                 }
                 else if (a > 20 && a < 30 && previousWallType != 2) {
-                    GenerateWallType3(screenWidth, screenHeight);
+                    GenerateBottomWall(screenWidth, screenHeight);
                     previousWallType = 2;
                     go = true;
                 }
                 else if (a > 30 && a < 40 && previousWallType != 3) {
-                    GenerateWallType4(screenWidth, screenHeight);
+                    GenerateMiddleWall(screenWidth, screenHeight);
                     previousWallType = 3;
                     go = true;
                 }
@@ -111,7 +111,7 @@ namespace SantaRaiser.Core {
         /// Two blocks, top and bottom, leaving a 300-pixel opening in the middle; for a screen
         /// height of 900 each block is 300 high.
         /// </summary>
-        private void GenerateWallType1(float screenWidth, float screenHeight) {
+        private void GenerateTopAndBottomWall(float screenWidth, float screenHeight) {
             CurrentX = (int)screenWidth;
             float wallHeight = (screenHeight - 300) / 2;
             Rectangles.AddRange(
@@ -129,7 +129,7 @@ namespace SantaRaiser.Core {
                 (int)(Rectangles[1].Y - Rectangles[0].Height - TopCapTexture.Height - BottomCapTexture.Height - GameMechanics.PresentsHeight));
         }
 
-        private void GenerateWallType2(float screenWidth, float screenHeight) {
+        private void GenerateTopWall(float screenWidth, float screenHeight) {
             CurrentX = (int)screenWidth;
             // A single top block covering three quarters of the height left after the 300-pixel
             // opening; for 900 that is 450.
@@ -145,7 +145,7 @@ namespace SantaRaiser.Core {
                 (int)(screenHeight - Rectangles[0].Height - TopCapTexture.Height - GameMechanics.PresentsHeight));
         }
 
-        private void GenerateWallType3(float screenWidth, float screenHeight) {
+        private void GenerateBottomWall(float screenWidth, float screenHeight) {
             CurrentX = (int)screenWidth;
             float wallHeight = (screenHeight - 300) / 4 * 3;
             Rectangles.AddRange(
@@ -160,7 +160,7 @@ namespace SantaRaiser.Core {
                 (int)(screenHeight - Rectangles[0].Height - GameMechanics.AdHeight - BottomCapTexture.Height - GameMechanics.PresentsHeight));
         }
 
-        private void GenerateWallType4(float screenWidth, float screenHeight) {
+        private void GenerateMiddleWall(float screenWidth, float screenHeight) {
             CurrentX = (int)screenWidth;
             // A mid-screen block two quarters tall, starting two quarters below the ad strip; the
             // gift goes above or below it with roughly equal chance.

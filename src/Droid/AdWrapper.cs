@@ -9,11 +9,11 @@ namespace SantaRaiser.Droid
         /// Only builds the view with its size and unit ID; nothing is requested until CustomBuild
         /// is called on it.
         /// </summary>
-        public static AdView ConstructStandardBanner(Context con, AdSize adsize, string UnitID)
+        public static AdView ConstructStandardBanner(Context context, AdSize adSize, string unitId)
         {
-            var ad = new AdView(con);
-            ad.AdSize = adsize;
-            ad.AdUnitId = UnitID;
+            var ad = new AdView(context);
+            ad.AdSize = adSize;
+            ad.AdUnitId = unitId;
             return ad;
         }
 

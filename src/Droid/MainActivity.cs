@@ -23,7 +23,7 @@ namespace SantaRaiser.Droid
 		, ConfigurationChanges = (ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden))]
 	public class MainActivity : AndroidGameActivity
 	{
-		MainGame g;
+		MainGame game;
 
 		const string AD_UNIT_ID = "ca-app-pub-0000000000000000/0000000000";
 
@@ -36,7 +36,7 @@ namespace SantaRaiser.Droid
 
 			Game.Activity = this;
 
-			g = new MainGame();
+			game = new MainGame();
 
 			// The game reserves twice the banner's height for the ad; with the standard 50-unit
 			// banner this gives 100.
@@ -55,13 +55,13 @@ namespace SantaRaiser.Droid
 
             // The game view goes in first so the banner layout, added after it, is drawn on top of
             // the game.
-            main.AddView(g.Window);
+            main.AddView(game.Window);
             layout.AddView(_bannerad);
             main.AddView(layout);
 
 			SetContentView(main);
 
-            g.Run();
+            game.Run();
 		}
 
 		protected override void OnResume()
