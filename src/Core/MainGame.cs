@@ -94,9 +94,9 @@ namespace SantaRaiser.Core
             // Walls and the ground line stop at 920 px. On a taller screen the rest is covered by
             // the bottom ground strip: a 1280-high viewport gives wallHeight 920 and a 360 px
             // strip starting at y 921.
-            wallHeight = Math.Min(GraphicsDevice.Viewport.Height, 920);
+            wallHeight = Math.Min(GraphicsDevice.Viewport.Height, GameMechanics.MaxWallHeight);
 
-            bottomGroundRect = new Rectangle(0, wallHeight+1, GraphicsDevice.Viewport.Width, (GraphicsDevice.Viewport.Height - 920));
+            bottomGroundRect = new Rectangle(0, wallHeight+1, GraphicsDevice.Viewport.Width, (GraphicsDevice.Viewport.Height - GameMechanics.MaxWallHeight));
 
             // Drawing is scaled up only past 1280 px of height: 1920 gives scaleFactor 1.5, and
             // smaller screens keep 1.

@@ -37,7 +37,7 @@ namespace SantaRaiser.Core {
         }
 
         public void Update(GameTime gameTime) {
-            _presents.ForEach(r => r.Position -= new Vector2(2.5f, 0));
+            _presents.ForEach(r => r.Position -= new Vector2(GameMechanics.GameSpeed, 0));
         }
 
         /// <summary>

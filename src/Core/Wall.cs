@@ -36,7 +36,7 @@ namespace SantaRaiser.Core {
         /// Presents uses the same step so gifts stay aligned with their wall.
         /// </summary>
         public void Update(GameTime gameTime) {
-            CurrentX -= 2.5f;
+            CurrentX -= GameMechanics.GameSpeed;
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace SantaRaiser.Core {
         /// </summary>
         private void GenerateTopAndBottomWall(float screenWidth, float screenHeight) {
             CurrentX = (int)screenWidth;
-            float wallHeight = (screenHeight - 300) / 2;
+            float wallHeight = (screenHeight - GameMechanics.MinGapHeight) / 2;
             Rectangles.AddRange(
                 new[] {
                         new Rectangle((int)CurrentX, 0, MainTexture.Width, (int)wallHeight),
@@ -133,7 +133,7 @@ namespace SantaRaiser.Core {
             CurrentX = (int)screenWidth;
             // A single top block covering three quarters of the height left after the 300-pixel
             // opening; for 900 that is 450.
-            float wallHeight = (screenHeight - 300) / 4 * 3;
+            float wallHeight = (screenHeight - GameMechanics.MinGapHeight) / 4 * 3;
             Rectangles.AddRange(
                 new[] {
                         new Rectangle((int)CurrentX, 0, MainTexture.Width, (int)wallHeight)
@@ -147,7 +147,7 @@ namespace SantaRaiser.Core {
 
         private void GenerateBottomWall(float screenWidth, float screenHeight) {
             CurrentX = (int)screenWidth;
-            float wallHeight = (screenHeight - 300) / 4 * 3;
+            float wallHeight = (screenHeight - GameMechanics.MinGapHeight) / 4 * 3;
             Rectangles.AddRange(
                 new[] {
                         new Rectangle((int)CurrentX, (int)(screenHeight - wallHeight), MainTexture.Width, (int)wallHeight)
@@ -164,7 +164,7 @@ namespace SantaRaiser.Core {
             CurrentX = (int)screenWidth;
             // A mid-screen block two quarters tall, starting two quarters below the ad strip; the
             // gift goes above or below it with roughly equal chance.
-            float wallHeight = (screenHeight - 300 - GameMechanics.AdHeight) / 4;
+            float wallHeight = (screenHeight - GameMechanics.MinGapHeight - GameMechanics.AdHeight) / 4;
             Rectangles.AddRange(
                 new[] {
                         new Rectangle((int)CurrentX, (int)GameMechanics.AdHeight + (int)(wallHeight * 2) , MainTexture.Width, (int)(wallHeight * 2))
