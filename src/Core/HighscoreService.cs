@@ -74,7 +74,7 @@ namespace SantaRaiser.Core
                         string resStr = response.Content.ReadAsStringAsync().Result;
 
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
 
                     }

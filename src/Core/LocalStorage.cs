@@ -20,7 +20,7 @@ namespace SantaRaiser.Core
             // FileMode.Create overwrites the file, so only the latest saved score remains.
             using (var isoFileStream = new IsolatedStorageFileStream(fileName, FileMode.Create, isoStore))
             {
-                using (System.IO.StreamWriter sw = new System.IO.StreamWriter(isoFileStream))
+                using (StreamWriter sw = new StreamWriter(isoFileStream))
                 {
                     JsonSerializer serializer = new JsonSerializer();
                     serializer.Serialize(sw, score);
@@ -44,8 +44,7 @@ namespace SantaRaiser.Core
                         using (StreamReader sr = new StreamReader(isoFileStream))
                         {
                             JsonSerializer serializer = new JsonSerializer();
-                            var result = serializer.Deserialize(sr, typeof(ScoreEntry)) as ScoreEntry;
-                            return result;
+                            return serializer.Deserialize(sr, typeof(ScoreEntry)) as ScoreEntry;
                         }
 
                     }

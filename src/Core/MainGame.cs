@@ -236,7 +236,7 @@ namespace SantaRaiser.Core
                 // The start time is recorded for the score entry submitted on game over.
                 start = DateTime.Now;
             }
-            else if (touchedScreen == true && State == GameState.Score)
+            else if (touchedScreen && State == GameState.Score)
             {
                 // On the score screen a held touch must not lift the player. The sleigh keeps
                 // falling.
@@ -278,13 +278,9 @@ namespace SantaRaiser.Core
         private void UpdateWalls(GameTime gameTime)
         {
             // Walls are added in spawn order, so any that are gone sit at the front of the list.
-            if (walls.Count > 0)
+            while (walls.Count > 0 && walls[0].IsGone())
             {
-                while (walls.Count > 0 && walls[0].IsGone())
-                {
-                    if (walls[0].IsGone())
-                    { walls.RemoveAt(0); }
-                }
+                walls.RemoveAt(0);
             }
 
             walls.ForEach((w) =>
@@ -326,8 +322,6 @@ namespace SantaRaiser.Core
 
         private void UpdateCollision()
         {
-            Rectangle playerRectangle = player.Rectangle;
-
             // The score rises by one for each frame in which Collides reports a hit.
             if (presents.Collides(player.Rectangles))
             {
@@ -336,7 +330,7 @@ namespace SantaRaiser.Core
 
             // Player clamps its bottom at wallHeight + 1, so this fires as soon as the sleigh
             // reaches the ground line.
-            if (playerRectangle.Bottom >= wallHeight)
+            if (player.Rectangle.Bottom >= wallHeight)
             {
                 gameOver();
             }
@@ -379,7 +373,7 @@ namespace SantaRaiser.Core
 
             // The peak offset is viewport height / (6 − scaleFactor): 1280 px at factor 1 gives
             // 256 px, settling near 207.
-            int maxGameOverHeight = (int)((graphics.GraphicsDevice.Viewport.Height / (6 + (-1 * scaleFactor))) * yPos);
+            int maxGameOverHeight = (int)((graphics.GraphicsDevice.Viewport.Height / (6 - scaleFactor)) * yPos);
 
             gameOverPosition.Y = maxGameOverHeight;
             scoreBoardRect.Y = graphics.GraphicsDevice.Viewport.Height - (maxGameOverHeight) - scoreBoardRect.Height;
@@ -401,7 +395,7 @@ namespace SantaRaiser.Core
 
             skyColor = new Color(146, 225, 232);
 
-            DrawCloud = rg > 50 ? true : false;
+            DrawCloud = rg > 50;
         }
 
         bool DrawCloud = true;

@@ -59,7 +59,7 @@ namespace SantaRaiser.Core {
             destinationRectangle: drawRect,
             rotation: 0,
             origin: Vector2.Zero,
-            color:  Microsoft.Xna.Framework.Color.Red,
+            color:  Color.Red,
             effects: SpriteEffects.None,
             layerDepth: 0);
 

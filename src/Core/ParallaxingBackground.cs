@@ -34,7 +34,7 @@ namespace SantaRaiser.Core
 
             //Calculate the scale if the graphics should expand the screen
             float localScale = shouldFill ? ((screenHeight - y) / (float)texture.Height) : 1;
-            // Every caller shown passes shouldFill false, so the scale stays 1.
+            // Every caller passes shouldFill false, so the scale stays 1.
             scale = new Vector2(localScale, localScale);
 
             this.speed = speed;

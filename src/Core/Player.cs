@@ -76,9 +76,6 @@ namespace SantaRaiser.Core
             moveUpTimer = 0;
             Active = true;
             SpeedY = 0;
-
-            moveDownTimer = 0;
-            moveUpTimer = 0;
         }
 
         /// <summary>

@@ -170,20 +170,18 @@ namespace SantaRaiser.Core {
                         new Rectangle((int)CurrentX, (int)GameMechanics.AdHeight + (int)(wallHeight * 2) , MainTexture.Width, (int)(wallHeight * 2))
                 }
             );
-            switch (GameMechanics.RND.Next(1, 100) > 50) {
-                case true:
-                    PresentRectangle =
-                        new Rectangle((int)CurrentX, (int)(GameMechanics.AdHeight),
-                        MainTexture.Width,
-                        (int)(Rectangles[0].Y - GameMechanics.AdHeight - BottomCapTexture.Height - GameMechanics.PresentsHeight));
-                    break;
-                default:
-                    int currentRectangleHeight = Rectangles[0].Bottom;
-                    PresentRectangle =
-                        new Rectangle((int)CurrentX, currentRectangleHeight + TopCapTexture.Height,
-                        MainTexture.Width,
-                        (int)(screenHeight - currentRectangleHeight - TopCapTexture.Height - GameMechanics.PresentsHeight));
-                    break;
+            if (GameMechanics.RND.Next(1, 100) > 50) {
+                PresentRectangle =
+                    new Rectangle((int)CurrentX, (int)(GameMechanics.AdHeight),
+                    MainTexture.Width,
+                    (int)(Rectangles[0].Y - GameMechanics.AdHeight - BottomCapTexture.Height - GameMechanics.PresentsHeight));
+            }
+            else {
+                int wallBottom = Rectangles[0].Bottom;
+                PresentRectangle =
+                    new Rectangle((int)CurrentX, wallBottom + TopCapTexture.Height,
+                    MainTexture.Width,
+                    (int)(screenHeight - wallBottom - TopCapTexture.Height - GameMechanics.PresentsHeight));
             }
         }
     }

@@ -23,10 +23,7 @@ namespace SantaRaiser.Droid
         /// </summary>
         public static AdView CustomBuild(this AdView ad)
         {
-            var Builder = new AdRequest.Builder();
-            var adRequest = Builder.Build();
-
-            ad.LoadAd(adRequest);
+            ad.LoadAd(new AdRequest.Builder().Build());
 
             return ad;
         }
